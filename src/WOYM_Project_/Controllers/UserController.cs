@@ -1,0 +1,174 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Web;
+using System.Web.Mvc;
+using WOYM_Project_.Models;
+
+namespace WOYM_Project_.Controllers
+{
+    public class UserController : Controller
+    {
+        private IMode IMObj;
+        private User userObj;
+
+        public UserController(IMode obj)
+        {
+            IMObj = obj;
+        }
+
+        
+
+        public ActionResult Validate(User user)
+        {
+           if(IMObj.Validate(user))
+           {
+                user = IMObj.fill(user.Email);
+                TempData["user"] = user;
+                return RedirectToAction("Index");
+           }
+           return View("Index" , "Home");
+        }
+
+        public ActionResult Save(User user)
+        {
+            
+            User user1 = IMObj.fill(user.Email);
+            if (Request.Files.Count < 1)
+            {
+                user1.DP = "/Image/bckgnd.jpg";
+            }
+
+            for(int i=0;i<Request.Files.Count;i++)
+            {
+              
+               HttpPostedFileBase file = Request.Files[i];
+                String path = @"~\Files\" + file.FileName;
+                file.SaveAs(Server.MapPath(path));
+                user1.DP = "/Files/" + file.FileName;
+            }
+            user1.Name = user.Name;
+            user1.About = user.About;
+            user1.Interests = user.Interests;
+            user1.Status = user.Status;           
+         
+            TempData["user"] = user1;
+            IMObj.Edit(user1);
+            return RedirectToAction("Index");
+        }
+
+        public ActionResult Index()
+        {
+            User user = TempData["user"] as User;
+
+            if (user.DP != null)
+            {
+                ViewBag.url = user.DP;
+            }
+            else
+            {
+                ViewBag.url = "/Image/bckgnd.jpg";
+            }
+           
+            userObj = TempData["user"] as User;
+           
+            ViewBag.user = userObj;
+         
+       
+            string search = Request["search"];
+           
+            ViewBag.Search = IMObj.Search(search);
+
+            string[] files = new string[Request.Files.Count];
+            ViewBag.Paths = files;
+            return View();
+        }
+
+        public ActionResult EditProfile(int Id=0)
+        {
+
+            User user = IMObj.fill(Id);
+            List<SelectListItem> Status = new List<SelectListItem>();
+            Status.Add(new SelectListItem { Text = "Single", Value = "Single" });
+            Status.Add(new SelectListItem { Text = "Engaged", Value = "Engaged" });
+            Status.Add(new SelectListItem { Text = "Married", Value = "Married" });
+            Status.Add(new SelectListItem { Text = "It's Complicated", Value = "It's Complicated" });
+            ViewBag.Status = Status;
+            return View(user);
+        }
+
+        public ActionResult Edit(User user)
+        {
+
+
+            for (int i = 0; i < Request.Files.Count; i++)
+            {
+
+                HttpPostedFileBase file = Request.Files[i];
+                file.SaveAs(Server.MapPath(@"~\Files\" + file.FileName));
+                string url = "/Files/" + file.FileName;
+
+                user.DP = url;
+            }
+
+            userObj = user;
+            IMObj.Edit(userObj);
+            TempData["user"] = user;
+            return RedirectToAction("Index");
+        }
+
+        public ActionResult SaveImage()
+        {
+           String email = Request["Email"];
+
+            User user = IMObj.fill(email);
+            string[] files = new string[Request.Files.Count];
+            
+            for(int i=0;i<Request.Files.Count;i++)
+            {
+                HttpPostedFileBase file = Request.Files[i];
+                file.SaveAs(Server.MapPath(@"~\Files\" + file.FileName));
+                
+                files[i] = "/Files/"+file.FileName;
+                IMObj.SaveImage(user.Id, files[i]);
+            }
+            ViewBag.Paths = files;
+            return View("Index");
+        }
+
+        public ActionResult AddPost(Post post)
+        {
+            post.Type = "Text";
+            post.Date = DateTime.Now;
+            post.Likes = 0;
+            post.Dislikes = 0;
+            post.P_Id = int.Parse(Request["UID"]);
+            return RedirectToAction("Index");
+        }
+
+        public ActionResult UserPage(int id)
+        {
+            int Id = id;
+            User user = IMObj.fill(id);
+            ViewBag.user = user;
+            return View(IMObj.GetPosts(Id));
+        }
+
+        public ActionResult Search()
+        {
+            int id = int.Parse(Request["id"]);
+            userObj = IMObj.fill(id);
+          
+            ViewBag.user = userObj;
+
+
+            string search = Request["search"];
+
+            ViewBag.Search = IMObj.Search(search);
+
+            string[] files = new string[Request.Files.Count];
+            ViewBag.Paths = files;
+            return View("Index");
+        }
+    }
+}
