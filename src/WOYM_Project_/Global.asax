@@ -1,0 +1,1 @@
+<%@ Application Inherits="WOYM_Project_.MvcApplication" Language="C#" %>
