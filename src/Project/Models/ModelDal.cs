@@ -91,7 +91,7 @@ namespace WOYM_Project_.Models
         {
             using(Database1Entities6 db = new Database1Entities6())
             {
-               
+                db.Entry(user).State = System.Data.Entity.EntityState.Modified;
                 db.SaveChanges();
             }
         }
@@ -101,6 +101,7 @@ namespace WOYM_Project_.Models
             Post p = new Post();
             p.P_Id = UID;
             p.Type = "Image";
+            p.Post1 = p.Type;
             p.ImagePath = image;
             p.Likes = 0;
             p.Dislikes = 0;
@@ -135,7 +136,7 @@ namespace WOYM_Project_.Models
         {
             using(Database1Entities6 db=new Database1Entities6())
             {
-                var result = from r in db.Comments where r.P_Id.Equals(PID) select r;
+                var result = from r in db.Comments where r.P_Id == PID select r;
                 foreach(var r in result)
                 {
                     db.Comments.Remove(r);
@@ -172,7 +173,7 @@ namespace WOYM_Project_.Models
             List<Follow> f = new List<Follow>();
             using(Database1Entities6 db=new Database1Entities6())
             {
-                var result = from r in db.Follows where r.F_ID.Equals(UID) select r;
+                var result = from r in db.Follows where r.F_ID == UID select r;
                 foreach(Follow u in result)
                 {
                     f.Add(u);
@@ -187,7 +188,7 @@ namespace WOYM_Project_.Models
             List<Follow> f = new List<Follow>();
             using (Database1Entities6 db = new Database1Entities6())
             {
-                var result = from r in db.Follows where r.UID.Equals(UID) select r;
+                var result = from r in db.Follows where r.UID == UID select r;
                 foreach (Follow u in result)
                 {
                     f.Add(u);
@@ -201,7 +202,7 @@ namespace WOYM_Project_.Models
             List<Post> p = new List<Post>();
             using(Database1Entities6 db=new Database1Entities6())
             {
-                var result = from r in db.Posts where r.P_Id.Equals(UID) select r;
+                var result = from r in db.Posts where r.P_Id == UID select r;
                 foreach(Post po in result)
                 {
                     p.Add(po);
