@@ -5,6 +5,7 @@ cd "$(dirname "$0")"
 PORT=${PORT:-8080}
 SITE=$PWD/src/WOYM_Project_
 RUN=$(mktemp -d)
+mkdir -p "$SITE/Files"
 [ -f "$SITE/App_Data/Database1.sqlite" ] || sqlite3 "$SITE/App_Data/Database1.sqlite" < "$SITE/App_Data/schema.sql"
 sed "s|@PORT@|$PORT|g; s|@SITE@|$SITE|g; s|@RUN@|$RUN|g" nginx.conf > "$RUN/nginx.conf"
 fastcgi-mono-server4 /applications=/:"$SITE"/ /socket=unix:"$RUN/fcgi.sock" &

@@ -27,14 +27,14 @@ namespace WOYM_Project_.Controllers
                 TempData["user"] = user;
                 return RedirectToAction("Index");
            }
-           return View("Index" , "Home");
+           return View("~/Views/Home/Index.cshtml");
         }
 
         public ActionResult Save(User user)
         {
             
             User user1 = IMObj.fill(user.Email);
-            if (Request.Files.Count < 1)
+            if (Request.Files.Count < 1 || Request.Files[0].ContentLength == 0)
             {
                 user1.DP = "/Image/bckgnd.jpg";
             }
@@ -43,7 +43,8 @@ namespace WOYM_Project_.Controllers
             {
               
                HttpPostedFileBase file = Request.Files[i];
-                String path = @"~\Files\" + file.FileName;
+                if (file.ContentLength == 0) continue;
+                String path = "~/Files/" + file.FileName;
                 file.SaveAs(Server.MapPath(path));
                 user1.DP = "/Files/" + file.FileName;
             }
@@ -105,7 +106,8 @@ namespace WOYM_Project_.Controllers
             {
 
                 HttpPostedFileBase file = Request.Files[i];
-                file.SaveAs(Server.MapPath(@"~\Files\" + file.FileName));
+                if (file.ContentLength == 0) continue;
+                file.SaveAs(Server.MapPath("~/Files/" + file.FileName));
                 string url = "/Files/" + file.FileName;
 
                 user.DP = url;
@@ -127,7 +129,8 @@ namespace WOYM_Project_.Controllers
             for(int i=0;i<Request.Files.Count;i++)
             {
                 HttpPostedFileBase file = Request.Files[i];
-                file.SaveAs(Server.MapPath(@"~\Files\" + file.FileName));
+                if (file.ContentLength == 0) continue;
+                file.SaveAs(Server.MapPath("~/Files/" + file.FileName));
                 
                 files[i] = "/Files/"+file.FileName;
                 IMObj.SaveImage(user.Id, files[i]);
@@ -143,6 +146,8 @@ namespace WOYM_Project_.Controllers
             post.Likes = 0;
             post.Dislikes = 0;
             post.P_Id = int.Parse(Request["UID"]);
+            IMObj.AddPost(post);
+            TempData["user"] = IMObj.fill(post.P_Id.Value);
             return RedirectToAction("Index");
         }
 
