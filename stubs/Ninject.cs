@@ -1,6 +1,6 @@
 // Stand-in for Ninject, Ninject.Web.Common and Ninject.MVC5, which are not served here: a kernel that binds a type
-// to a class or a method and builds classes by constructor injection; the Bootstrapper that holds it and lets MVC
-// create controllers through it; and the HTTP modules NinjectWebCommon registers. Called members only.
+// to a class or a method and builds classes by constructor injection; the Bootstrapper that holds it and has MVC
+// create controllers through it; and the HTTP modules that NinjectWebCommon registers.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -60,10 +60,6 @@ namespace Ninject
             {
                 return method(this);
             }
-            if (!service.IsClass || service.IsAbstract)
-            {
-                return null;
-            }
             foreach (var constructor in service.GetConstructors().OrderByDescending(c => c.GetParameters().Length))
             {
                 var arguments = constructor.GetParameters().Select(p => TryGet(p.ParameterType)).ToArray();
@@ -75,6 +71,7 @@ namespace Ninject
             return null;
         }
 
+        // Sets the public properties of a bound type.
         public void Inject(object instance)
         {
             foreach (var property in instance.GetType().GetProperties().Where(p => p.CanWrite && bindings.ContainsKey(p.PropertyType)))
@@ -101,7 +98,7 @@ namespace Ninject.Web.Common
         public void Initialize(Func<IKernel> createKernelCallback)
         {
             kernel = createKernelCallback();
-            DependencyResolver.SetResolver(type => kernel.TryGet(type), type => Enumerable.Empty<object>());
+            DependencyResolver.SetResolver(kernel.TryGet, type => new object[0]);
         }
 
         public void ShutDown()
@@ -110,16 +107,14 @@ namespace Ninject.Web.Common
         }
     }
 
-    // Disposes, at the end of a request, what the kernel made during it.
+    // Disposes, at the end of a request, what the kernel made for it.
     public sealed class OnePerRequestHttpModule : IHttpModule
     {
         internal static object Track(object instance)
         {
             if (instance is IDisposable && HttpContext.Current != null)
             {
-                var made = HttpContext.Current.Items[typeof(OnePerRequestHttpModule)] as List<IDisposable> ?? new List<IDisposable>();
-                made.Add((IDisposable)instance);
-                HttpContext.Current.Items[typeof(OnePerRequestHttpModule)] = made;
+                HttpContext.Current.Items[instance] = typeof(OnePerRequestHttpModule);
             }
             return instance;
         }
@@ -128,9 +123,9 @@ namespace Ninject.Web.Common
         {
             application.EndRequest += (sender, e) =>
             {
-                foreach (var disposable in application.Context.Items[typeof(OnePerRequestHttpModule)] as List<IDisposable> ?? new List<IDisposable>())
+                foreach (var made in application.Context.Items.Keys.OfType<IDisposable>().ToList())
                 {
-                    disposable.Dispose();
+                    made.Dispose();
                 }
             };
         }
@@ -138,7 +133,7 @@ namespace Ninject.Web.Common
         public void Dispose() { }
     }
 
-    // Starts the HTTP modules bound in the kernel.
+    // Starts the HTTP module that the kernel binds.
     public sealed class NinjectHttpModule : IHttpModule
     {
         private IHttpModule module;

@@ -1,7 +1,6 @@
-// Stand-in for the WebActivatorEx package, which is not served here. Mono honours
-// System.Web.PreApplicationStartMethod: it runs ActivationManager.Run, which runs the Start methods named by this
-// assembly's WebActivatorEx.PreApplicationStartMethod attributes, and the ApplicationShutdownMethod ones when the
-// application's domain unloads. It is compiled into the site's assembly, so that assembly is the one it reads.
+// Stand-in for the WebActivatorEx package, which is not served here. Mono honours System.Web.PreApplicationStartMethod:
+// ActivationManager.Run runs the methods named by this assembly's WebActivatorEx.PreApplicationStartMethod attributes,
+// and those of its ApplicationShutdownMethod attributes when the application's domain unloads.
 using System;
 using System.Reflection;
 
@@ -9,31 +8,24 @@ using System.Reflection;
 
 namespace WebActivatorEx
 {
-    public abstract class ActivationMethodAttribute : Attribute
+    [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]
+    public class PreApplicationStartMethodAttribute : Attribute
     {
-        protected ActivationMethodAttribute(Type type, string methodName)
-        {
-            Type = type;
-            MethodName = methodName;
-        }
+        private readonly MethodInfo method;
 
-        public Type Type { get; private set; }
-        public string MethodName { get; private set; }
+        public PreApplicationStartMethodAttribute(Type type, string methodName)
+        {
+            method = type.GetMethod(methodName, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
+        }
 
         public void InvokeMethod()
         {
-            Type.GetMethod(MethodName, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Invoke(null, null);
+            method.Invoke(null, null);
         }
     }
 
     [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]
-    public sealed class PreApplicationStartMethodAttribute : ActivationMethodAttribute
-    {
-        public PreApplicationStartMethodAttribute(Type type, string methodName) : base(type, methodName) { }
-    }
-
-    [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]
-    public sealed class ApplicationShutdownMethodAttribute : ActivationMethodAttribute
+    public sealed class ApplicationShutdownMethodAttribute : PreApplicationStartMethodAttribute
     {
         public ApplicationShutdownMethodAttribute(Type type, string methodName) : base(type, methodName) { }
     }
@@ -42,15 +34,16 @@ namespace WebActivatorEx
     {
         public static void Run()
         {
-            Invoke(typeof(PreApplicationStartMethodAttribute));
-            AppDomain.CurrentDomain.DomainUnload += (sender, e) => Invoke(typeof(ApplicationShutdownMethodAttribute));
-        }
-
-        private static void Invoke(Type attributeType)
-        {
-            foreach (ActivationMethodAttribute attribute in typeof(ActivationManager).Assembly.GetCustomAttributes(attributeType, false))
+            foreach (PreApplicationStartMethodAttribute attribute in typeof(ActivationManager).Assembly.GetCustomAttributes(typeof(PreApplicationStartMethodAttribute), false))
             {
-                attribute.InvokeMethod();
+                if (attribute is ApplicationShutdownMethodAttribute)
+                {
+                    AppDomain.CurrentDomain.DomainUnload += (sender, e) => attribute.InvokeMethod();
+                }
+                else
+                {
+                    attribute.InvokeMethod();
+                }
             }
         }
     }

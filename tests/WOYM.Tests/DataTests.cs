@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using WOYM_Project_.Models;
@@ -7,7 +6,7 @@ using Xunit;
 
 namespace WOYM.Tests
 {
-    // ModelDal against a fresh SQLite database made from the site's schema script.
+    // ModelDal on a fresh database made from the site's schema script: the calls and rules that no page shows.
     public class DataTests
     {
         private readonly ModelDal dal = new ModelDal();
@@ -17,24 +16,23 @@ namespace WOYM.Tests
             string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
             Directory.CreateDirectory(folder);
             AppDomain.CurrentDomain.SetData("DataDirectory", folder);
-            string schema = Path.Combine(Site.Root, "src/WOYM_Project_/App_Data/schema.sql");
-            Process.Start("sqlite3", Path.Combine(folder, "Database1.sqlite") + " \".read " + schema + "\"").WaitForExit();
+            Site.Sqlite(folder + "/Database1.sqlite", ".read " + Site.Root + "src/WOYM_Project_/App_Data/schema.sql");
         }
 
-        private User NewUser(string name)
+        private int NewUser(string name)
         {
-            var user = new User { Email = name + "@x.org", Password = "secret1", Name = name, DOB = new DateTime(2000, 1, 2), Gender = "F" };
+            var user = new User { Email = name, Password = "secret1", Name = name, DOB = DateTime.Today, Gender = "F" };
             dal.Save(user);
-            return user;
+            return user.Id;
         }
 
         [Fact]
         public void ValidateRefusesWrongPasswordAndUnknownEmail()
         {
             NewUser("ann");
-            Assert.True(dal.Validate(new User { Email = "ann@x.org", Password = "secret1" }));
-            Assert.False(dal.Validate(new User { Email = "ann@x.org", Password = "secret2" }));
-            Assert.False(dal.Validate(new User { Email = "bob@x.org", Password = "secret1" }));
+            Assert.True(dal.Validate(new User { Email = "ann", Password = "secret1" }));
+            Assert.False(dal.Validate(new User { Email = "ann", Password = "secret2" }));
+            Assert.False(dal.Validate(new User { Email = "bob", Password = "secret1" }));
         }
 
         [Fact]
@@ -42,13 +40,13 @@ namespace WOYM.Tests
         {
             NewUser("ann");
             NewUser("anna");
-            Assert.Equal(new[] { "ann" }, dal.Search("ann").Select(u => u.Name));
+            Assert.Equal("ann", dal.Search("ann").Single().Name);
         }
 
         [Fact]
         public void FollowedAndFollowerGoOppositeWays()
         {
-            int ann = NewUser("ann").Id, bob = NewUser("bob").Id;
+            int ann = NewUser("ann"), bob = NewUser("bob");
             using (var db = new Database1Entities6())
             {
                 db.Follows.Add(new Follow { UID = ann, F_ID = bob });
@@ -63,7 +61,7 @@ namespace WOYM.Tests
         [Fact]
         public void UploadDPSetsThePicture()
         {
-            int ann = NewUser("ann").Id;
+            int ann = NewUser("ann");
             dal.UploadDP(ann, "/Files/ann.png");
             Assert.Equal("/Files/ann.png", dal.fill(ann).DP);
         }
@@ -71,20 +69,19 @@ namespace WOYM.Tests
         [Fact]
         public void CommentsAreAddedAndDeletedAndGoWithTheirPost()
         {
-            int ann = NewUser("ann").Id;
-            dal.AddPost(new Post { P_Id = ann, Post1 = "first", Type = "Text" });
+            int ann = NewUser("ann");
+            dal.AddPost(new Post { P_Id = ann, Post1 = "text" });
             dal.SaveImage(ann, "/Files/a.png");
-            int first = dal.GetPosts(ann).Single(p => p.Type == "Text").Id;
-            var kept = new Comment { P_Id = first, U_Id = ann, Comment1 = "kept" };
-            var gone = new Comment { P_Id = first, U_Id = ann, Comment1 = "gone" };
-            dal.AddComment(kept);
+            int text = dal.GetPosts(ann).Single(p => p.Post1 == "text").Id;
+            var gone = new Comment { P_Id = text, Comment1 = "gone" };
+            dal.AddComment(new Comment { P_Id = text, Comment1 = "kept" });
             dal.AddComment(gone);
             dal.DeleteComment(gone.Id);
             using (var db = new Database1Entities6())
             {
-                Assert.Equal(new[] { "kept" }, db.Comments.Select(c => c.Comment1));
+                Assert.Equal("kept", db.Comments.Single().Comment1);
             }
-            dal.DeletePost(first);
+            dal.DeletePost(text);
             using (var db = new Database1Entities6())
             {
                 Assert.Empty(db.Comments);

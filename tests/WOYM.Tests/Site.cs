@@ -1,6 +1,5 @@
 using System;
 using System.Diagnostics;
-using System.IO;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
@@ -9,11 +8,11 @@ using Xunit;
 
 namespace WOYM.Tests
 {
-    // Starts the site with the README's command on a free loopback port; every test class shares it.
+    // Starts the site with the README's command on a free loopback port; every test class of the "site" collection shares it.
     public sealed class Site : IDisposable
     {
-        public static readonly string Root = FindRoot(AppDomain.CurrentDomain.BaseDirectory);
-        public readonly HttpClient Client;
+        public static readonly string Root = AppDomain.CurrentDomain.BaseDirectory + "/../../../../../";
+        private readonly HttpClient client;
         private readonly Process process;
 
         public Site()
@@ -22,31 +21,44 @@ namespace WOYM.Tests
             listener.Start();
             int port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
-            var start = new ProcessStartInfo("sh", Path.Combine(Root, "start.sh")) { UseShellExecute = false };
+            var start = new ProcessStartInfo("sh", Root + "start.sh") { UseShellExecute = false };
             start.EnvironmentVariables["PORT"] = port.ToString();
             process = Process.Start(start);
-            Client = new HttpClient { BaseAddress = new Uri("http://127.0.0.1:" + port), Timeout = TimeSpan.FromMinutes(2) };
+            client = new HttpClient { BaseAddress = new Uri("http://127.0.0.1:" + port) };
             for (int i = 0; ; i++)
             {
-                try { Client.GetAsync("/").Result.EnsureSuccessStatusCode(); return; }
+                try { client.GetAsync("/").Result.EnsureSuccessStatusCode(); return; }
                 catch (Exception) when (i < 60) { Thread.Sleep(1000); }
             }
         }
 
+        public static void Sqlite(string database, string command)
+        {
+            Process.Start("sqlite3", database + " \"" + command + "\"").WaitForExit();
+        }
+
         public string Get(string path)
         {
-            return Client.GetStringAsync(path).Result;
+            return client.GetStringAsync(path).Result;
+        }
+
+        // Posts a multipart form of name, value pairs; a "file" pair is a file of that name holding its name.
+        public string Post(string path, params string[] fields)
+        {
+            var content = new MultipartFormDataContent();
+            for (int i = 0; i < fields.Length; i += 2)
+            {
+                var part = new StringContent(fields[i + 1]);
+                part.Headers.Add("Content-Disposition", "form-data; name=\"" + fields[i] + "\"" + (fields[i] == "file" ? "; filename=\"" + fields[i + 1] + "\"" : ""));
+                content.Add(part);
+            }
+            return client.PostAsync(path, content).Result.Content.ReadAsStringAsync().Result;
         }
 
         public void Dispose()
         {
             Process.Start("kill", process.Id.ToString()).WaitForExit();
             process.WaitForExit();
-        }
-
-        private static string FindRoot(string folder)
-        {
-            return File.Exists(Path.Combine(folder, "start.sh")) ? folder : FindRoot(Path.GetDirectoryName(folder.TrimEnd('/')));
         }
     }
 
