@@ -30,6 +30,7 @@ namespace WOYM.Tests
         public void ValidateRefusesWrongPasswordAndUnknownEmail()
         {
             NewUser("ann");
+            Assert.NotEqual("secret1", dal.fill("ann").Password);
             Assert.True(dal.Validate(new User { Email = "ann", Password = "secret1" }));
             Assert.False(dal.Validate(new User { Email = "ann", Password = "secret2" }));
             Assert.False(dal.Validate(new User { Email = "bob", Password = "secret1" }));

@@ -39,6 +39,7 @@ namespace WOYM.Tests
         public void LoginPageIsTheRoot()
         {
             Assert.Contains(LoginForm, site.Get("/"));
+            Assert.Contains(LoginForm, site.Get("/User/Index"));
         }
 
         [Fact]
@@ -58,19 +59,19 @@ namespace WOYM.Tests
         }
 
         [Fact]
-        public void SignUpAgainstTheRulesShowsTheErrorPageAndStoresNothing()
+        public void SignUpAgainstTheRulesShowsTheFormAgainAndStoresNothing()
         {
-            Assert.Contains("<h1>Error", site.Post("/Home/CreateAccount", "Email", "ab@x.org", "Password", "secret1", "Name", "ab", "DOB", "2000-01-02", "Gender", "Male"));
+            Assert.Contains("<h1>Sign up", site.Post("/Home/CreateAccount", "Email", "ab@x.org", "Password", "secret1", "Name", "ab", "DOB", "2000-01-02", "Gender", "Male"));
             Assert.Contains(LoginForm, site.Post("/User/Validate", "Email", "ab@x.org", "Password", "secret1"));
         }
 
         [Fact]
         public void SavedPictureIsShownOnTheHomePage()
         {
-            string name = NewName(), home = SignUp(name, name + ".png");
+            string name = NewName(), home = SignUp(name, "pics/" + name + ".png");
             Assert.Contains("<h1>" + name + "</h1>", home);
             Assert.Contains("src=\"/Files/" + name + ".png\"", home);
-            Assert.Equal(name + ".png", site.Get("/Files/" + name + ".png"));
+            Assert.EndsWith(name + ".png", site.Get("/Files/" + name + ".png"));
         }
 
         [Fact]
@@ -96,7 +97,10 @@ namespace WOYM.Tests
             Assert.Contains("selected\">Married", form);
             var hidden = Regex.Matches(form, "name=\"(\\w+)\" type=\"hidden\" value=\"([^\"]*)\"").Cast<Match>()
                 .SelectMany(m => new[] { m.Groups[1].Value, WebUtility.HtmlDecode(m.Groups[2].Value) });
-            string home = site.Post("/User/Edit", hidden.Concat(new[] { "Name", "new", "About", "more", "Status", "Single", "file", name + "2.png" }).ToArray());
+            SignUp(NewName());
+            Assert.Empty(site.Post("/User/Edit", hidden.ToArray()));
+            site.Post("/User/Validate", "Email", name + "@x.org", "Password", "secret1");
+            string home = site.Post("/User/Edit", hidden.Concat(new[] { "Name", "new", "About", "more", "Status", "Single", "file", "pics/" + name + "2.png" }).ToArray());
             Assert.Contains("<h1>new</h1>", home);
             Assert.Contains("About: more", home);
             Assert.Contains("Single", home);
@@ -107,14 +111,15 @@ namespace WOYM.Tests
         public void UploadedImagesAreShownAndPostedOnTheUserPage()
         {
             string name = NewName(), id = IdOf(SignUp(name));
-            Assert.Contains("src=\"/Files/" + name + "2.png\"", site.Post("/User/SaveImage", "Email", name + "@x.org", "file", name + "1.png", "file", name + "2.png"));
+            Assert.Contains("src=\"/Files/" + name + "2.png\"", site.Post("/User/SaveImage", "Email", name + "@x.org", "file", "pics/" + name + "1.png", "file", name + "2.png"));
             Assert.Contains("src=\"/Files/" + name + "1.png\"", site.Get("/User/UserPage/" + id));
         }
 
         [Fact]
         public void TextPostIsStoredAndTheHomePageShowsAgain()
         {
-            string name = NewName(), id = IdOf(SignUp(name));
+            string name = NewName(), other = IdOf(SignUp(NewName())), id = IdOf(SignUp(name));
+            Assert.Empty(site.Post("/User/AddPost", "Post1", "hi " + name, "UID", other));
             Assert.Contains("<h1>" + name, site.Post("/User/AddPost", "Post1", "hi " + name, "UID", id));
             Assert.Contains("hi " + name, site.Get("/User/UserPage/" + id));
         }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Security.Cryptography;
 using System.Web;
 
 namespace WOYM_Project_.Models
@@ -10,6 +11,7 @@ namespace WOYM_Project_.Models
 
         public void Save(User user)
         {
+            user.Password = Hash(user.Password, null);
             using(Database1Entities6 db = new Database1Entities6())
             {
                 db.Users.Add(user);
@@ -26,12 +28,20 @@ namespace WOYM_Project_.Models
                 {
                     return false;
                 }
-                else if(result.Password.Equals(user.Password))
+                else if(result.Password.Equals(Hash(user.Password ?? "", result.Password.Split(':')[0])))
                 {
                     return true;
                 }
                 return false;
 
+            }
+        }
+        // PBKDF2 of the password with the given salt, or a new random one, kept as "salt:hash" in Base64
+        private static string Hash(string password, string salt)
+        {
+            using (var kdf = salt == null ? new Rfc2898DeriveBytes(password, 16, 10000) : new Rfc2898DeriveBytes(password, Convert.FromBase64String(salt), 10000))
+            {
+                return Convert.ToBase64String(kdf.Salt) + ":" + Convert.ToBase64String(kdf.GetBytes(32));
             }
         }
         public List<User> Search(string name)

@@ -56,7 +56,9 @@ namespace WOYM_Project_.Controllers
 
         public ActionResult CreateAccount(User user)
         {
+            if (!ModelState.IsValid) return View("SignUp");
             IMObj.Save(user); 
+            Session["id"] = user.Id;
             List<SelectListItem> Status = new List<SelectListItem>();
             Status.Add(new SelectListItem { Text = "Single", Value = "Single" });
             Status.Add(new SelectListItem { Text = "Engaged", Value = "Engaged" });

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Web;
 using System.Web.Mvc;
@@ -24,6 +25,7 @@ namespace WOYM_Project_.Controllers
            if(IMObj.Validate(user))
            {
                 user = IMObj.fill(user.Email);
+                Session["id"] = user.Id;
                 TempData["user"] = user;
                 return RedirectToAction("Index");
            }
@@ -34,6 +36,7 @@ namespace WOYM_Project_.Controllers
         {
             
             User user1 = IMObj.fill(user.Email);
+            if (!user1.Id.Equals(Session["id"])) return new HttpStatusCodeResult(403);
             if (Request.Files.Count < 1 || Request.Files[0].ContentLength == 0)
             {
                 user1.DP = "/Image/bckgnd.jpg";
@@ -44,9 +47,9 @@ namespace WOYM_Project_.Controllers
               
                HttpPostedFileBase file = Request.Files[i];
                 if (file.ContentLength == 0) continue;
-                String path = "~/Files/" + file.FileName;
+                String path = "~/Files/" + Path.GetFileName(file.FileName);
                 file.SaveAs(Server.MapPath(path));
-                user1.DP = "/Files/" + file.FileName;
+                user1.DP = "/Files/" + Path.GetFileName(file.FileName);
             }
             user1.Name = user.Name;
             user1.About = user.About;
@@ -61,6 +64,7 @@ namespace WOYM_Project_.Controllers
         public ActionResult Index()
         {
             User user = TempData["user"] as User;
+            if (user == null) return RedirectToAction("Index", "Home");
 
             if (user.DP != null)
             {
@@ -100,6 +104,7 @@ namespace WOYM_Project_.Controllers
 
         public ActionResult Edit(User user)
         {
+            if (!user.Id.Equals(Session["id"])) return new HttpStatusCodeResult(403);
 
 
             for (int i = 0; i < Request.Files.Count; i++)
@@ -107,8 +112,8 @@ namespace WOYM_Project_.Controllers
 
                 HttpPostedFileBase file = Request.Files[i];
                 if (file.ContentLength == 0) continue;
-                file.SaveAs(Server.MapPath("~/Files/" + file.FileName));
-                string url = "/Files/" + file.FileName;
+                file.SaveAs(Server.MapPath("~/Files/" + Path.GetFileName(file.FileName)));
+                string url = "/Files/" + Path.GetFileName(file.FileName);
 
                 user.DP = url;
             }
@@ -124,15 +129,16 @@ namespace WOYM_Project_.Controllers
            String email = Request["Email"];
 
             User user = IMObj.fill(email);
+            if (!user.Id.Equals(Session["id"])) return new HttpStatusCodeResult(403);
             string[] files = new string[Request.Files.Count];
             
             for(int i=0;i<Request.Files.Count;i++)
             {
                 HttpPostedFileBase file = Request.Files[i];
                 if (file.ContentLength == 0) continue;
-                file.SaveAs(Server.MapPath("~/Files/" + file.FileName));
+                file.SaveAs(Server.MapPath("~/Files/" + Path.GetFileName(file.FileName)));
                 
-                files[i] = "/Files/"+file.FileName;
+                files[i] = "/Files/"+Path.GetFileName(file.FileName);
                 IMObj.SaveImage(user.Id, files[i]);
             }
             ViewBag.Paths = files;
@@ -146,6 +152,7 @@ namespace WOYM_Project_.Controllers
             post.Likes = 0;
             post.Dislikes = 0;
             post.P_Id = int.Parse(Request["UID"]);
+            if (!post.P_Id.Equals(Session["id"])) return new HttpStatusCodeResult(403);
             IMObj.AddPost(post);
             TempData["user"] = IMObj.fill(post.P_Id.Value);
             return RedirectToAction("Index");
