@@ -61,7 +61,7 @@ namespace WOYM_Project_.App_Start
         /// <param name="kernel">The kernel.</param>
         private static void RegisterServices(IKernel kernel)
         {
-            kernel.Bind<IMode>().To<ModelDal>();
+            kernel.Bind<IModel>().To<ModelDal>();
         }        
     }
 }

@@ -6,9 +6,9 @@ namespace WOYM_Project_.Controllers
 {
     public class FollowController : Controller
     {
-        private IMode IMObj;
+        private IModel IMObj;
 
-        public FollowController(IMode obj)
+        public FollowController(IModel obj)
         {
             IMObj = obj;
         }

@@ -9,9 +9,9 @@ namespace WOYM_Project_.Controllers
 {
     public class HomeController : Controller
     {
-        private IMode IMObj;
+        private IModel IMObj;
 
-        public HomeController(IMode obj)
+        public HomeController(IModel obj)
         {
             IMObj = obj;
         }

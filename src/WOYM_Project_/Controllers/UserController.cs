@@ -10,10 +10,10 @@ namespace WOYM_Project_.Controllers
 {
     public class UserController : Controller
     {
-        private IMode IMObj;
+        private IModel IMObj;
         private User userObj;
 
-        public UserController(IMode obj)
+        public UserController(IModel obj)
         {
             IMObj = obj;
         }

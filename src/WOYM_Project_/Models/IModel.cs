@@ -3,7 +3,7 @@ using System.Web;
 
 namespace WOYM_Project_.Models
 {
-    public interface IMode
+    public interface IModel
     {
         void Save(User user);
         bool ValidateUserName(string name);

@@ -6,7 +6,7 @@ using System.Web;
 
 namespace WOYM_Project_.Models
 {
-    public class ModelDal:IMode
+    public class ModelDal:IModel
     {
 
         public void Save(User user)
