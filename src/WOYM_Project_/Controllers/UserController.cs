@@ -11,7 +11,6 @@ namespace WOYM_Project_.Controllers
     public class UserController : Controller
     {
         private IModel IMObj;
-        private User userObj;
 
         public UserController(IModel obj)
         {
@@ -75,9 +74,7 @@ namespace WOYM_Project_.Controllers
                 ViewBag.url = "/Image/bckgnd.jpg";
             }
            
-            userObj = TempData["user"] as User;
-           
-            ViewBag.user = userObj;
+            ViewBag.user = user;
          
        
             string search = Request["search"];
@@ -118,8 +115,7 @@ namespace WOYM_Project_.Controllers
                 user.DP = url;
             }
 
-            userObj = user;
-            IMObj.Edit(userObj);
+            IMObj.Edit(user);
             TempData["user"] = user;
             return RedirectToAction("Index");
         }
@@ -160,18 +156,15 @@ namespace WOYM_Project_.Controllers
 
         public ActionResult UserPage(int id)
         {
-            int Id = id;
             User user = IMObj.fill(id);
             ViewBag.user = user;
-            return View(IMObj.GetPosts(Id));
+            return View(IMObj.GetPosts(id));
         }
 
         public ActionResult Search()
         {
             int id = int.Parse(Request["id"]);
-            userObj = IMObj.fill(id);
-          
-            ViewBag.user = userObj;
+            ViewBag.user = IMObj.fill(id);
 
 
             string search = Request["search"];

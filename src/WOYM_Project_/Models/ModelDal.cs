@@ -116,10 +116,10 @@ namespace WOYM_Project_.Models
             p.Likes = 0;
             p.Dislikes = 0;
             p.Date = System.DateTime.Now;
-            using(Database1Entities6 db1 = new Database1Entities6())
+            using(Database1Entities6 db = new Database1Entities6())
             {
-                db1.Posts.Add(p);
-                db1.SaveChanges();
+                db.Posts.Add(p);
+                db.SaveChanges();
             }
         }
         public void AddPost(Post post)

@@ -1,5 +1,3 @@
-using System;
-
 namespace WOYM_Project_.Models
 {
     using System;
