@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Web;
 using System.Web.Mvc;
 using WOYM_Project_.Models;
@@ -35,7 +36,7 @@ namespace WOYM_Project_.Controllers
         {
             
             User user1 = IMObj.fill(user.Email);
-            if (!user1.Id.Equals(Session["id"])) return new HttpStatusCodeResult(403);
+            if (!user1.Id.Equals(Session["id"])) return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
             if (Request.Files.Count < 1 || Request.Files[0].ContentLength == 0)
             {
                 user1.DP = "/Image/bckgnd.jpg";
@@ -101,7 +102,7 @@ namespace WOYM_Project_.Controllers
 
         public ActionResult Edit(User user)
         {
-            if (!user.Id.Equals(Session["id"])) return new HttpStatusCodeResult(403);
+            if (!user.Id.Equals(Session["id"])) return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
 
 
             for (int i = 0; i < Request.Files.Count; i++)
@@ -125,7 +126,7 @@ namespace WOYM_Project_.Controllers
            String email = Request["Email"];
 
             User user = IMObj.fill(email);
-            if (!user.Id.Equals(Session["id"])) return new HttpStatusCodeResult(403);
+            if (!user.Id.Equals(Session["id"])) return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
             string[] files = new string[Request.Files.Count];
             
             for(int i=0;i<Request.Files.Count;i++)
@@ -148,7 +149,7 @@ namespace WOYM_Project_.Controllers
             post.Likes = 0;
             post.Dislikes = 0;
             post.P_Id = int.Parse(Request["UID"]);
-            if (!post.P_Id.Equals(Session["id"])) return new HttpStatusCodeResult(403);
+            if (!post.P_Id.Equals(Session["id"])) return new HttpStatusCodeResult(HttpStatusCode.Forbidden);
             IMObj.AddPost(post);
             TempData["user"] = IMObj.fill(post.P_Id.Value);
             return RedirectToAction("Index");
